@@ -408,13 +408,21 @@ public class InGameGUI : MonoBehaviour {
 			//game has ended
 			case 2:
 
-			GUI.DrawTexture(new Rect(0, 0, 1280 , 800), game_end_trans_bg);
-
-			GUI.DrawTexture(gift_bgR, gift_bg);
-			GUI.Label(gift_bgR, "To Get 25 free Coins! Watch This Video" , skin.customStyles[16]);
-
-			if(GUI.Button(video_btnR, string.Empty, video_btn))
+			// The end screen shows one layer per frame: the video gift offer, the congratulation
+			// popup, then the reward popup, then the win or lose summary. Each earlier layer returns
+			// early so the later ones are not drawn or clickable.
+			if(is_gift)
 			{
+				GUI.DrawTexture(new Rect(0, 0, 1280 , 800), game_end_trans_bg);
+
+				GUI.DrawTexture(gift_bgR, gift_bg);
+				GUI.Label(gift_bgR, "To Get 25 free Coins! Watch This Video" , skin.customStyles[16]);
+
+				if(GUI.Button(video_btnR, string.Empty, video_btn))
+				{
+					return;
+				}
+
 				if(GUI.Button(close_btnR, string.Empty, close_btn))
 				{
 					is_gift = false;
@@ -423,9 +431,6 @@ public class InGameGUI : MonoBehaviour {
 				return;
 			}
 
-			// The end screen shows one layer per frame: the congratulation popup, then the reward
-			// popup, then the win or lose summary. Each earlier layer returns early so the later
-			// ones are not drawn or clickable.
 			if(cong_screen)
 			{
 				GUI.DrawTexture(new Rect(0, 0, 1280 , 800), transparent_black);

@@ -95,7 +95,7 @@ public class game_tests : helpers
 		game(1);
 		(GameManager.soldier_killed, GameManager.humvee_destroyed, GameManager.heli_destroyed) = (4, 2, 1);
 		run("send gui game_is_ended true");
-		Assert.Equal("label 4,label 20,label 2,label 20,label 1,label 15,label 55", string.Join(",", screen.Where(l => l.StartsWith("label ") && !l.Contains("Video"))));
+		Assert.Equal("label 4,label 20,label 2,label 20,label 1,label 15,label 55", string.Join(",", screen.Where(l => l.StartsWith("label "))));
 		has("texture game_won_bg", "button home_btn", "button restart_btn", "button next_btn");
 		Assert.Equal((55, 2), (PlayerPrefs.GetInt("total_coins"), PlayerPrefs.GetInt("levels_unlocked")));
 		run("click next_btn");
@@ -132,7 +132,8 @@ public class game_tests : helpers
 	{
 		game(1);
 		run("send gui game_is_ended false");
-		has("texture game_lost_bg", "button home_btn", "button restart_btn");
+		Assert.Equal(("texture game_end_trans_bg", "texture game_lost_bg"), (screen[0], screen[1]));
+		has("button home_btn", "button restart_btn");
 		Assert.Single(screen, l => l.StartsWith("button failure_store_help"));
 		Assert.Single(screen, l => l.StartsWith("label ") && l.Contains("\\n"));
 		run("click restart_btn");
