@@ -420,7 +420,7 @@ public class InGameGUI : MonoBehaviour {
 
 				if(GUI.Button(video_btnR, string.Empty, video_btn))
 				{
-					return;
+					// The 25 coins come from a rewarded video network, which this build has none of.
 				}
 
 				if(GUI.Button(close_btnR, string.Empty, close_btn))
