@@ -16,7 +16,7 @@ public class InGameGUI : MonoBehaviour {
 	bool game_status = false;
 
 	int soldier_killed = 0;
-	int infantry_units_killed = 0;
+	int humvee_destroyed = 0;
 	int heli_destroyed = 0;
 
 	int total_coins = 0;
@@ -492,8 +492,8 @@ public class InGameGUI : MonoBehaviour {
 				GUI.Label(win_label_R[0], soldier_killed.ToString(), skin.customStyles[4]);
 				GUI.Label(win_label_R[0], (soldier_killed * 5).ToString(), skin.customStyles[5]);
 
-				GUI.Label(win_label_R[1], infantry_units_killed.ToString(), skin.customStyles[4]);
-				GUI.Label(win_label_R[1], (infantry_units_killed * 10).ToString(), skin.customStyles[5]);
+				GUI.Label(win_label_R[1], humvee_destroyed.ToString(), skin.customStyles[4]);
+				GUI.Label(win_label_R[1], (humvee_destroyed * 10).ToString(), skin.customStyles[5]);
 
 				GUI.Label(win_label_R[2], heli_destroyed.ToString(), skin.customStyles[4]);
 				GUI.Label(win_label_R[2], (heli_destroyed * 15).ToString(), skin.customStyles[5]);
@@ -773,19 +773,19 @@ public class InGameGUI : MonoBehaviour {
 	public void calculate_scores()
 	{
 		soldier_killed = GameManager.soldier_killed;
-		infantry_units_killed = GameManager.humvee_destroyed;
+		humvee_destroyed = GameManager.humvee_destroyed;
 		heli_destroyed = GameManager.heli_destroyed;
 
 		// Example: 4 soldiers, 2 humvees and 1 heli give 4*5 + 2*10 + 1*15 = 55 coins. The humvee
 		// count is shown under the infantry label.
-		total_coins = soldier_killed * 5 + infantry_units_killed * 10 + heli_destroyed * 15;
+		total_coins = soldier_killed * 5 + humvee_destroyed * 10 + heli_destroyed * 15;
 
 		//level + 1 is increased with levels_unlocked count
 		if(game_status == true)
 		{
-			int saved_total_coints = PlayerPrefs.GetInt("total_coins");
-			saved_total_coints = saved_total_coints + total_coins;
-			PlayerPrefs.SetInt("total_coins", saved_total_coints);
+			int saved_total_coins = PlayerPrefs.GetInt("total_coins");
+			saved_total_coins = saved_total_coins + total_coins;
+			PlayerPrefs.SetInt("total_coins", saved_total_coins);
 
 			int unlocked_level = PlayerPrefs.GetInt("levels_unlocked");
 			
