@@ -283,7 +283,7 @@ public class InGameGUI : MonoBehaviour {
 		float scalerX = Screen.width / native_width;
 		float scalerY = Screen.height / native_height;
 
-		GUI.matrix = Matrix4x4.TRS(new Vector3(0,0,0), Quaternion.identity, new Vector3(scalerX, scalerY, 1));
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(scalerX, scalerY, 1));
 
 		// Mode 0 is gameplay, 1 is paused and 2 is game ended. Only Awake, the pause and resume
 		// buttons and game_is_ended change it here.
@@ -413,7 +413,7 @@ public class InGameGUI : MonoBehaviour {
 			// early so the later ones are not drawn or clickable.
 			if(is_gift)
 			{
-				GUI.DrawTexture(new Rect(0, 0, 1280 , 800), game_end_trans_bg);
+				GUI.DrawTexture(new Rect(0, 0, native_width, native_height), game_end_trans_bg);
 
 				GUI.DrawTexture(gift_bgR, gift_bg);
 				GUI.Label(gift_bgR, "To Get 25 free Coins! Watch This Video" , skin.customStyles[16]);
@@ -433,7 +433,7 @@ public class InGameGUI : MonoBehaviour {
 
 			if(cong_screen)
 			{
-				GUI.DrawTexture(new Rect(0, 0, 1280 , 800), transparent_black);
+				GUI.DrawTexture(new Rect(0, 0, native_width, native_height), transparent_black);
 
 				GUI.DrawTexture(congradulation_bgR, congradulation_bg);
 
@@ -449,7 +449,7 @@ public class InGameGUI : MonoBehaviour {
 
 			if(is_show_reward)
 			{
-				GUI.DrawTexture(new Rect(0, 0, 1280 , 800), game_end_trans_bg);
+				GUI.DrawTexture(new Rect(0, 0, native_width, native_height), game_end_trans_bg);
 
 				// reward_selected indexes rewards_bg, so the array needs at least as many entries
 				// as the highest value set in game_is_ended, which is 5.
@@ -480,7 +480,7 @@ public class InGameGUI : MonoBehaviour {
 				return;
 			}
 
-			GUI.DrawTexture(new Rect(0, 0, 1280 , 800), game_end_trans_bg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), game_end_trans_bg);
 
 			if(game_status)
 			{

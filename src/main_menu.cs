@@ -264,7 +264,7 @@ public class main_menu : MonoBehaviour {
 		
 		if(!is_level_selection && !is_quit_dia && !is_mission_selection && !is_store_prompt && !is_setting)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 			GUI.DrawTexture(title_R,title);
 			
 			if(GUI.Button(play_btnR,"",play_btn))
@@ -323,7 +323,7 @@ public class main_menu : MonoBehaviour {
 		
 		if(is_setting)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 			GUI.DrawTexture(settings_bgR,settings_bg);
 			
 			// A tap flips the mute state and writes it to both PlayerPrefs and GameManager1. This
@@ -407,7 +407,7 @@ public class main_menu : MonoBehaviour {
 		
 		if(is_mission_selection)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),mission_selection_bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),mission_selection_bg);
 			
 			for(int x=0;x<mission_selection_btnR.Length;x++)
 			{			
@@ -448,7 +448,7 @@ public class main_menu : MonoBehaviour {
 		if(is_level_selection)
 		{
 			
-			GUI.DrawTexture(new Rect(0,0,1280,800),level_selection_bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),level_selection_bg);
 			
 			// This is the global level number. Mission 1, slot 1 gives 11. Slots run from 1 to 10,
 			// so level_btnR needs at least 11 entries, and entry 0 is never drawn.
@@ -491,7 +491,7 @@ public class main_menu : MonoBehaviour {
 		
 		if(is_shield_selection)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 			
 			for(int m=0;m<shield_count_array.Length;m++)
 			{
@@ -552,7 +552,7 @@ public class main_menu : MonoBehaviour {
 
 		if(is_store_prompt)
 		{		
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);		
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);		
 			GUI.DrawTexture(store_prompt_bgR,store_propmt_bg);			
 			
 			if(GUI.Button(yes_btnR,"",yes_btn))
